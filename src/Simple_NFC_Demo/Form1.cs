@@ -97,9 +97,10 @@ namespace Simple_NFC_Demo
             DateTime timeout = DateTime.Now;
             while (SNEP_GetConnectionState() < 2)
             {
-                // TimeSpan(0, 0, 0, 500) takes days, hours, minutes and seconds, so this wait is
-                // 500 seconds. It polls without sleeping until the state reaches 2 or more.
-                if (DateTime.Now - timeout > new TimeSpan(0, 0, 0, 500)) return;
+                // TimeSpan(0, 0, 0, 0, 500) takes days, hours, minutes, seconds and milliseconds, so
+                // this wait is half a second. It polls without sleeping until the state reaches 2 or
+                // more.
+                if (DateTime.Now - timeout > new TimeSpan(0, 0, 0, 0, 500)) return;
             }
 
             Logger.WriteLine("Device found and connected");
@@ -275,7 +276,7 @@ namespace Simple_NFC_Demo
             return true;
         }
         /// <summary>
-        /// Only bytes 34 to 126 are shown as characters, and all others become "•". Returns null
+        /// Only bytes 33 to 126 are shown as characters, and all others become "•". Returns null
         /// when the range runs past the array or when count is 0.
         /// </summary>
         private string GetMyASCIIString(byte[] Data, int index, int count)
@@ -284,7 +285,7 @@ namespace Simple_NFC_Demo
             string ret = null;
             for (int i = 0; i < count; i++)
             {
-                if (Data[index + i] > 33 && Data[index + i] < 127)
+                if (Data[index + i] > 32 && Data[index + i] < 127)
                 {
                     ret += System.Text.Encoding.UTF8.GetString(Data, index + i, 1);
                 }
