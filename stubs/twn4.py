@@ -19,7 +19,6 @@ class Phone:
         self.args = args
         self.push = bytes.fromhex(args.push)
         self.leave()
-        self.arrival = time.monotonic() + args.pause
 
     def leave(self):
         self.arrival = time.monotonic() + self.args.pause

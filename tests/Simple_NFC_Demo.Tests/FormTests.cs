@@ -9,8 +9,7 @@ namespace Simple_NFC_Demo.Tests
         [Fact]
         public void StartShowsPrefixesAndDefaultMessage()
         {
-            Form1 form = Window.Open();
-            try
+            Window.Run(form =>
             {
                 ComboBox prefixes = Window.Find<ComboBox>(form, "cbURIType");
                 Assert.Equal(36, prefixes.Items.Count);
@@ -18,31 +17,25 @@ namespace Simple_NFC_Demo.Tests
                 Assert.Equal("http://www.", Window.Find<TextBox>(form, "txtCurrentURItype").Text);
                 Assert.Equal("rfid-demo.example", Window.Find<TextBox>(form, "txtCurentString").Text);
                 Assert.NotNull(Window.Find<PictureBox>(form, "pictureBox1").Image);
-            }
-            finally { form.Close(); }
+            });
         }
 
         [Fact]
         public void ChangeMessageSetsCurrentMessage()
         {
-            Form1 form = Window.Open();
-            try
+            Window.Run(form =>
             {
-                Window.Find<ComboBox>(form, "cbURIType").SelectedIndex = 4;
-                Window.Find<TextBox>(form, "txtURIString").Text = "example.org/nfc";
-                Window.Find<Button>(form, "btnChangeMessage").PerformClick();
+                Window.ChangeMessage(form, 4, "example.org/nfc");
                 Assert.Equal("https://", Window.Find<TextBox>(form, "txtCurrentURItype").Text);
                 Assert.Equal("example.org/nfc", Window.Find<TextBox>(form, "txtCurentString").Text);
                 Assert.Equal("Message changed", Window.Log(form).Last());
-            }
-            finally { form.Close(); }
+            });
         }
 
         [Fact]
         public void ReceiveMessageLocksMessageControls()
         {
-            Form1 form = Window.Open();
-            try
+            Window.Run(form =>
             {
                 CheckBox receive = Window.Find<CheckBox>(form, "cbReceiveMessage");
                 Control[] controls = { Window.Find<ComboBox>(form, "cbURIType"), Window.Find<TextBox>(form, "txtURIString"), Window.Find<Button>(form, "btnChangeMessage") };
@@ -50,8 +43,7 @@ namespace Simple_NFC_Demo.Tests
                 Assert.All(controls, control => Assert.False(control.Enabled));
                 receive.Checked = false;
                 Assert.All(controls, control => Assert.True(control.Enabled));
-            }
-            finally { form.Close(); }
+            });
         }
     }
 }

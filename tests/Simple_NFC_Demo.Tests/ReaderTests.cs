@@ -11,27 +11,22 @@ namespace Simple_NFC_Demo.Tests
         [Fact]
         public void ReaderConnectsAndReconnectsAfterUnplug()
         {
-            Form1 form = Window.Open();
-            try
+            Window.Run(form =>
             {
                 using (new Reader("--pause 1000"))
                     Assert.True(Window.WaitFor(() => Window.Log(form).Contains("TWN4 connected")));
                 Assert.True(Window.WaitFor(() => Window.Log(form).Contains("Disconnecting from TWN4")));
                 using (new Reader("--pause 1000"))
                     Assert.True(Window.WaitFor(() => Window.Log(form).Count(Line => Line == "TWN4 connected") == 2));
-            }
-            finally { form.Close(); }
+            });
         }
 
         [Fact]
         public void SendsChangedMessageInFragments()
         {
-            Form1 form = Window.Open();
-            try
+            Window.Run(form =>
             {
-                Window.Find<ComboBox>(form, "cbURIType").SelectedIndex = 4;
-                Window.Find<TextBox>(form, "txtURIString").Text = "example.org/nfc";
-                Window.Find<Button>(form, "btnChangeMessage").PerformClick();
+                Window.ChangeMessage(form, 4, "example.org/nfc");
                 using (Reader reader = new Reader("--pause 1"))
                 {
                     Assert.True(Window.WaitFor(() => Window.Log(form).Contains("Device disconnected")));
@@ -41,15 +36,13 @@ namespace Simple_NFC_Demo.Tests
                     Assert.Contains("TX 4 Bytes: OK, 0 Bytes remaining", log);
                     Assert.Contains("complete", log);
                 }
-            }
-            finally { form.Close(); }
+            });
         }
 
         [Fact]
         public void SendFailsWhenPhoneLeaves()
         {
-            Form1 form = Window.Open();
-            try
+            Window.Run(form =>
             {
                 using (new Reader("--pause 1 --leave-after 16"))
                 {
@@ -57,15 +50,13 @@ namespace Simple_NFC_Demo.Tests
                     string[] log = Window.Log(form);
                     Assert.Equal("failed", log[Array.IndexOf(log, "Device disconnected") - 1]);
                 }
-            }
-            finally { form.Close(); }
+            });
         }
 
         [Fact]
         public void ReceivesPushedMessageAsHexDump()
         {
-            Form1 form = Window.Open();
-            try
+            Window.Run(form =>
             {
                 Window.Find<CheckBox>(form, "cbReceiveMessage").Checked = true;
                 string record = "D101105504" + BitConverter.ToString(Encoding.ASCII.GetBytes("hello-world!nfc")).Replace("-", "");
@@ -76,8 +67,7 @@ namespace Simple_NFC_Demo.Tests
                     Assert.Contains("[00000000]   D1 01 10 55 04 68 65 6C 6C 6F 2D 77 6F 72 6C 64  |•••U•hello-world|", log);
                     Assert.Contains("[00000010]   21 6E 66 63" + new string(' ', 36) + "  |!nfc" + new string(' ', 12) + "|", log);
                 }
-            }
-            finally { form.Close(); }
+            });
         }
 
         [Fact]
@@ -96,9 +86,7 @@ namespace Simple_NFC_Demo.Tests
         {
             using (Reader reader = new Reader(Arguments))
             {
-                Form1 form = Window.Open();
-                try { Assert.True(Window.WaitFor(() => Window.Log(form).Contains("TWN4 connected"))); }
-                finally { form.Close(); }
+                Window.Run(form => Assert.True(Window.WaitFor(() => Window.Log(form).Contains("TWN4 connected"))));
                 Assert.True(Window.WaitFor(() => reader.Printed("port closed") != null, Seconds));
             }
         }

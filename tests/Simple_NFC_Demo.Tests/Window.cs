@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Simple_NFC_Demo;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,11 +16,22 @@ namespace Simple_NFC_Demo.Tests
     /// </summary>
     static class Window
     {
-        public static Form1 Open()
+        /// <summary>
+        /// Runs Test on a shown Form1 and closes the form after it
+        /// </summary>
+        public static void Run(Action<Form1> Test)
         {
             Form1 form = new Form1();
             form.Show();
-            return form;
+            try { Test(form); }
+            finally { form.Close(); }
+        }
+
+        public static void ChangeMessage(Form form, int Prefix, string Text)
+        {
+            Find<ComboBox>(form, "cbURIType").SelectedIndex = Prefix;
+            Find<TextBox>(form, "txtURIString").Text = Text;
+            Find<Button>(form, "btnChangeMessage").PerformClick();
         }
 
         public static T Find<T>(Form form, string Name) where T : Control
