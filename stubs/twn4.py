@@ -31,7 +31,6 @@ class Phone:
         return self.present() and not self.args.no_connect
 
     def answer(self, cmd):
-        limit = self.args.fragment
         if cmd[:2] == b"\x05\x02" and len(cmd) == 10:
             return b"\x00"
         if cmd == b"\x18\x00":
@@ -43,6 +42,7 @@ class Phone:
         if cmd[:2] == b"\x18\x02" and len(cmd) == 3:
             count = 0
             if self.connected():
+                limit = self.args.fragment
                 count = limit if cmd[2] == 0 else min(limit, len(self.push) - self.pushed)
             return b"\x00" + struct.pack("<H", count)
         if cmd[:2] == b"\x18\x03" and len(cmd) == 6:

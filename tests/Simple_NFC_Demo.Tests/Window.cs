@@ -66,12 +66,20 @@ namespace Simple_NFC_Demo.Tests
         readonly List<string> Output = new List<string>();
         readonly Process StandIn;
 
-        public Reader(string Arguments)
+        static readonly string Script = FindScript();
+
+        static string FindScript()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "stubs", "twn4.py"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            // The program opens its COM port in the working directory, where the stand-in links it.
             Environment.CurrentDirectory = Folder;
-            StandIn = Process.Start(new ProcessStartInfo("python3", Path.Combine(dir, "stubs", "twn4.py") + " " + Folder + " " + Arguments)
+            return Path.Combine(dir, "stubs", "twn4.py");
+        }
+
+        public Reader(string Arguments)
+        {
+            StandIn = Process.Start(new ProcessStartInfo("python3", Script + " " + Folder + " " + Arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
