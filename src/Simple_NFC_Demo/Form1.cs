@@ -53,9 +53,9 @@ namespace Simple_NFC_Demo
 
         private void btnChangeMessage_Click(object sender, EventArgs e)
         {
-            // Cleared so the builders below start a new array instead of appending to the old
-            // message.
-            Message = null;
+            // Built in this local, which hides the field, so the builders below start a new array.
+            // The worker reads the field, which is set only once the message is whole.
+            byte[] Message = null;
 
             //set Message
             byte NDEFMessageBegin = 0xD1;
@@ -72,6 +72,7 @@ namespace Simple_NFC_Demo
             Message = AddByte2Array(Message, Convert.ToByte(NDEFPayload.Length));
             Message = AddByteArray(Message, NDEFType);
             Message = AddByteArray(Message, NDEFPayload);
+            this.Message = Message;
             txtCurentString.Text = txtURIString.Text;
             txtCurrentURItype.Text = SelURIType.Name;
             Logger.WriteLine("Message changed");
@@ -459,8 +460,8 @@ namespace Simple_NFC_Demo
             {
                 ret = RKey.GetValue(ValueName).ToString();
             }
-            else return "";
-            if (ret == "") return "";
+            else ret = "";
+            if (ret == "") { RKey.Close(); return ""; }
             if (RKey.GetValueKind(ValueName) != RegistryValueKind.String) ret = "";
             RKey.Close();
             return ret;

@@ -39,8 +39,8 @@ namespace Simple_NFC_Demo
             base.Add(new TSNEPCMD("https://", 0x04));
             base.Add(new TSNEPCMD("tel:", 0x05));
             base.Add(new TSNEPCMD("mailto:", 0x06));
-            base.Add(new TSNEPCMD("ftp://anonoymous:anonymous", 0x07));
-            base.Add(new TSNEPCMD("ftp://ftp", 0x08));
+            base.Add(new TSNEPCMD("ftp://anonymous:anonymous@", 0x07));
+            base.Add(new TSNEPCMD("ftp://ftp.", 0x08));
             base.Add(new TSNEPCMD("ftps://", 0x09));
             base.Add(new TSNEPCMD("sftp://", 0x0A));
             base.Add(new TSNEPCMD("smb://", 0x0B));

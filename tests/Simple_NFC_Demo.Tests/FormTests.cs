@@ -14,6 +14,8 @@ namespace Simple_NFC_Demo.Tests
                 ComboBox prefixes = Window.Find<ComboBox>(form, "cbURIType");
                 Assert.Equal(36, prefixes.Items.Count);
                 Assert.Equal("http://www.", prefixes.SelectedItem.ToString());
+                Assert.Equal("ftp://anonymous:anonymous@", prefixes.Items[7].ToString());
+                Assert.Equal("ftp://ftp.", prefixes.Items[8].ToString());
                 Assert.Equal("http://www.", Window.Find<TextBox>(form, "txtCurrentURItype").Text);
                 Assert.Equal("rfid-demo.example", Window.Find<TextBox>(form, "txtCurentString").Text);
                 Assert.NotNull(Window.Find<PictureBox>(form, "pictureBox1").Image);
