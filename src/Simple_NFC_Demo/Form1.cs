@@ -177,10 +177,9 @@ namespace Simple_NFC_Demo
         {
             if (MessageBuffer.Length == 0) return true;               //return if nothing to send
             if (!SNEP_BeginMessage(MessageBuffer.Length)) return false;//Tell TWN4 to receive a message
-            // MaxFragmentLen holds the bytes still unsent. Each fragment is the smaller of the
-            // reader's current limit and that remainder. For example, 22 bytes with a limit of 16
-            // go out as 16 and then 6.
-            int MaxFragmentLen = MessageBuffer.Length;
+            // Each fragment is the smaller of the reader's current limit and the bytes still
+            // unsent. For example, 22 bytes with a limit of 16 go out as 16 and then 6.
+            int RemainingLen = MessageBuffer.Length;
             int MessageIndex = 0;
             while (MessageIndex < MessageBuffer.Length)
             {
@@ -194,12 +193,12 @@ namespace Simple_NFC_Demo
                 // the connection check above ends it if the peer leaves.
                 if (MaxFragmentSize == 0) continue;
                 int FragmentLen = MaxFragmentSize;
-                if (FragmentLen > MaxFragmentLen) FragmentLen = MaxFragmentLen;
+                if (FragmentLen > RemainingLen) FragmentLen = RemainingLen;
                 Logger.Write("TX " + FragmentLen.ToString() + " Bytes: ");
                 if (!SNEP_SendMessageFrag(GetSegmentFromByteArray(MessageBuffer, MessageIndex, FragmentLen))) return false;
                 MessageIndex += FragmentLen;
-                MaxFragmentLen -= FragmentLen;
-                Logger.WriteLine("OK, " + MaxFragmentLen + " Bytes remaining");
+                RemainingLen -= FragmentLen;
+                Logger.WriteLine("OK, " + RemainingLen + " Bytes remaining");
             }
             return true;
         }
