@@ -208,7 +208,6 @@ namespace Simple_NFC_Demo
             byte[] FragmentPayload = null;
             byte[] ReceivedMessage = null;
 
-            ReceivedMessage = null;
             // TestMessage supplies the total length. Fragments are then read and appended until
             // that count reaches zero or below.
             if (!TestMessage(out ReceiveLen)) return null;
@@ -545,8 +544,7 @@ namespace Simple_NFC_Demo
         {
             if (Source == null)
             {
-                Source = Add;
-                return Source;
+                return Add;
             }
             byte[] ret = new byte[Source.Length + Add.Length];
             for (int i = 0; i < Source.Length; i++) ret[i] = Source[i];
